@@ -1,0 +1,154 @@
+// Stands in for the host game's console: loads the mod into a World and runs one typed command a
+// line from standard input, then prints what happened.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Engine;
+using GameEntitySystem;
+
+namespace Game
+{
+	public static class Program
+	{
+		private static Assembly m_modAssembly = Assembly.Load("Mods");
+
+		private static World m_world;
+
+		private static int m_messagesShown;
+
+		private static int m_explosionsShown;
+
+		private static int m_soundsShown;
+
+		private static List<Dialog> m_dialogsShown = new List<Dialog>();
+
+		private static Dictionary<string, (string Usage, Action<string[]> Run)> m_commands = new Dictionary<string, (string, Action<string[]>)>
+		{
+			["world"] = ("world creative|survival [CYCLE] [START 0-2]", NewWorld),
+			["wait"] = ("wait SECONDS", a => m_world.Wait(double.Parse(a[0]))),
+			["gui"] = ("gui", a => PrintWidget(m_world.Player.FindComponent<ComponentPlayer>().GuiWidget, "")),
+			["blocks"] = ("blocks", PrintBlocks),
+			["info"] = ("info VALUE", PrintInfo),
+		};
+
+		public static void Main()
+		{
+			Run("world survival");
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length > 0 && !line.StartsWith("#"))
+				{
+					Console.WriteLine("> " + line);
+					Run(line);
+				}
+			}
+		}
+
+		private static void Run(string line)
+		{
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (!m_commands.TryGetValue(words[0], out (string Usage, Action<string[]> Run) command))
+			{
+				Console.WriteLine("usage: one of " + string.Join(", ", m_commands.Keys));
+				return;
+			}
+			try
+			{
+				command.Run(words.Skip(1).ToArray());
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine($"usage: {command.Usage} ({e.Message})");
+			}
+			Report();
+		}
+
+		/// <summary>
+		/// Prints the messages, dialogs, explosions and sounds since the last command.
+		/// </summary>
+		private static void Report()
+		{
+			List<string> messages = m_world.Player.FindComponent<ComponentGui>().Messages;
+			foreach (string message in messages.Skip(m_messagesShown))
+			{
+				Console.WriteLine("message: " + message.Replace("\n", " "));
+			}
+			m_messagesShown = messages.Count;
+			foreach (Dialog dialog in DialogsManager.Dialogs.Except(m_dialogsShown))
+			{
+				Console.WriteLine("dialog shown: " + dialog.GetType().Name);
+			}
+			foreach (Dialog dialog in m_dialogsShown.Except(DialogsManager.Dialogs))
+			{
+				Console.WriteLine("dialog hidden: " + dialog.GetType().Name);
+			}
+			m_dialogsShown = DialogsManager.Dialogs.ToList();
+			var explosions = m_world.Project.FindSubsystem<SubsystemExplosions>(true).Explosions;
+			foreach (var e in explosions.Skip(m_explosionsShown))
+			{
+				Console.WriteLine($"explosion: at {e.X} {e.Y} {e.Z}, pressure {e.Pressure}");
+			}
+			m_explosionsShown = explosions.Count;
+			var sounds = m_world.Project.FindSubsystem<SubsystemAudio>(true).Sounds;
+			foreach (var s in sounds.Skip(m_soundsShown))
+			{
+				Console.WriteLine($"sound: {s.Name} at {s.Position}, volume {s.Volume}");
+			}
+			m_soundsShown = sounds.Count;
+		}
+
+		private static void NewWorld(string[] args)
+		{
+			GameMode mode = Enum.Parse<GameMode>(args[0], true);
+			int? cycle = args.Length > 1 ? int.Parse(args[1]) : null;
+			int start = args.Length > 2 ? int.Parse(args[2]) : 0;
+			if (!Enum.IsDefined(typeof(StartingPositionMode), start))
+			{
+				throw new ArgumentException("START is 0, 1 or 2");
+			}
+			m_world = new World(m_modAssembly, mode, cycle, (StartingPositionMode)start);
+			m_messagesShown = m_explosionsShown = m_soundsShown = 0;
+			m_dialogsShown.Clear();
+			Console.WriteLine($"world: {mode}, saved SeasonCycle {(cycle.HasValue ? cycle.ToString() : "none")}, starting position mode {start}");
+		}
+
+		private static void PrintWidget(Widget widget, string indent)
+		{
+			string text = widget is LabelWidget label ? label.Text : widget is SliderWidget slider ? slider.Text : null;
+			Console.WriteLine($"{indent}{widget.GetType().Name} \"{widget.Name}\"{(text != null ? " text \"" + text + "\"" : "")}{(widget.IsVisible ? "" : " hidden")}");
+			if (widget is ContainerWidget container)
+			{
+				foreach (Widget child in container.Children)
+				{
+					PrintWidget(child, indent + "  ");
+				}
+			}
+		}
+
+		private static void PrintBlocks(string[] args)
+		{
+			foreach (Block block in m_world.Blocks)
+			{
+				Console.WriteLine($"{block.BlockIndex} {block.GetType().FullName} {block.GetDisplayName(m_world.SubsystemTerrain, Terrain.MakeBlockValue(block.BlockIndex))}");
+			}
+		}
+
+		private static void PrintInfo(string[] args)
+		{
+			int value = int.Parse(args[0]);
+			Block block = BlocksManager.Blocks[Terrain.ExtractContents(value)];
+			DrawBlockEnvironmentData environment = new DrawBlockEnvironmentData();
+			Console.WriteLine($"{value}: {block.GetType().FullName} \"{block.GetDisplayName(m_world.SubsystemTerrain, value)}\"");
+			Console.WriteLine("description: " + block.GetDescription(value).Replace("\n", " "));
+			Console.WriteLine($"icon scale {block.GetIconViewScale(value, environment)}, offset {block.GetIconViewOffset(value, environment)}");
+			Console.WriteLine("creative values: " + string.Join(" ", block.GetCreativeValues()));
+			if (block is ToolBlock tool)
+			{
+				Console.WriteLine("tool values: " + string.Join(" ", tool.ToolValues));
+			}
+		}
+	}
+}
