@@ -158,7 +158,7 @@ namespace Game
                 m_componentPlayer = entity.FindComponent<ComponentPlayer>();
                 // The player entity can be added again; removing the old widgets first prevents
                 // duplicate labels and buttons.
-                if (m_componentPlayer.GuiWidget.Children.Find<StackPanelWidget>("MoreContents", true).Children.Contains(m_seasonLabel))
+                if (m_componentPlayer.GuiWidget.Children.Find<StackPanelWidget>("MoreContents", true).Children.Contains(m_seasonButton))
                 {
                     m_componentPlayer.GuiWidget.Children.Remove(m_seasonLabel);
                     m_componentPlayer.GuiWidget.Children.Find<StackPanelWidget>("MoreContents", true).Children.Remove(m_seasonButton);

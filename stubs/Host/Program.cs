@@ -30,6 +30,13 @@ namespace Game
 			["gui"] = ("gui", a => PrintWidget(m_world.Player.FindComponent<ComponentPlayer>().GuiWidget, "")),
 			["blocks"] = ("blocks", PrintBlocks),
 			["info"] = ("info VALUE", PrintInfo),
+			["temp"] = ("temp X Z", a => Console.WriteLine("temperature: " + m_world.SubsystemTerrain.Terrain.GetSeasonalTemperature(int.Parse(a[0]), int.Parse(a[1])))),
+			["click"] = ("click", a => m_world.Click(Descendants(m_world.Player.FindComponent<ComponentPlayer>().GuiWidget).OfType<BitmapButtonWidget>().First())),
+			["slider"] = ("slider VALUE", DragSlider),
+			["ok"] = ("ok", a => m_world.Click(DialogsManager.Dialogs.Last().Children.Find<ButtonWidget>("OkButton", true))),
+			["harvest"] = ("harvest X Y Z", a => PrintDrops(new[] { m_world.Harvest(int.Parse(a[0]), int.Parse(a[1]), int.Parse(a[2])) })),
+			["save"] = ("save", Save),
+			["respawn"] = ("respawn", a => m_world.Respawn()),
 		};
 
 		public static void Main()
@@ -124,6 +131,56 @@ namespace Game
 				foreach (Widget child in container.Children)
 				{
 					PrintWidget(child, indent + "  ");
+				}
+			}
+		}
+
+		private static IEnumerable<Widget> Descendants(ContainerWidget container)
+		{
+			foreach (Widget child in container.Children)
+			{
+				yield return child;
+				if (child is ContainerWidget inner)
+				{
+					foreach (Widget widget in Descendants(inner))
+					{
+						yield return widget;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Drags the open dialog's slider: the value is clamped to its range and snapped to its
+		/// granularity, then one frame runs.
+		/// </summary>
+		private static void DragSlider(string[] args)
+		{
+			SliderWidget slider = Descendants(DialogsManager.Dialogs.Last()).OfType<SliderWidget>().First();
+			float value = Math.Clamp(float.Parse(args[0]), slider.MinValue, slider.MaxValue);
+			if (slider.Granularity > 0f)
+			{
+				value = slider.MinValue + MathF.Round((value - slider.MinValue) / slider.Granularity) * slider.Granularity;
+			}
+			slider.Value = value;
+			m_world.Frame(0.1f);
+			Console.WriteLine($"slider: value {slider.Value}, text \"{slider.Text}\"");
+		}
+
+		private static void PrintDrops(IEnumerable<BlockDropValue> drops)
+		{
+			Console.WriteLine("drops: " + string.Join(" ", drops.Select(d => d.Count == 1 ? d.Value.ToString() : $"{d.Value}x{d.Count}")));
+		}
+
+		private static void Save(string[] args)
+		{
+			foreach (Subsystem subsystem in m_world.Project.Subsystems)
+			{
+				TemplatesDatabase.ValuesDictionary values = new TemplatesDatabase.ValuesDictionary();
+				subsystem.Save(values);
+				foreach (KeyValuePair<string, object> value in values)
+				{
+					Console.WriteLine($"saved: {subsystem.GetType().Name} {value.Key} = {value.Value}");
 				}
 			}
 		}
