@@ -37,6 +37,8 @@ namespace Game
 			["harvest"] = ("harvest X Y Z", a => PrintDrops(new[] { m_world.Harvest(int.Parse(a[0]), int.Parse(a[1]), int.Parse(a[2])) })),
 			["save"] = ("save", Save),
 			["respawn"] = ("respawn", a => m_world.Respawn()),
+			["dig"] = ("dig VALUE [TOOLLEVEL]", a => PrintDrops(m_world.Dig(int.Parse(a[0]), a.Length > 1 ? int.Parse(a[1]) : 0))),
+			["chunk"] = ("chunk CX CZ", PrintChunk),
 		};
 
 		public static void Main()
@@ -170,6 +172,29 @@ namespace Game
 		private static void PrintDrops(IEnumerable<BlockDropValue> drops)
 		{
 			Console.WriteLine("drops: " + string.Join(" ", drops.Select(d => d.Count == 1 ? d.Value.ToString() : $"{d.Value}x{d.Count}")));
+		}
+
+		/// <summary>
+		/// A new chunk there; prints the count and height range of each block other than air and
+		/// the ground block.
+		/// </summary>
+		private static void PrintChunk(string[] args)
+		{
+			TerrainChunk chunk = m_world.CreateChunk(int.Parse(args[0]), int.Parse(args[1]));
+			var cells = new List<(int Value, int Y)>();
+			for (int i = 0; i < TerrainChunk.Size * TerrainChunk.Size * TerrainChunk.Height; i++)
+			{
+				int x = i / (TerrainChunk.Size * TerrainChunk.Height), z = i / TerrainChunk.Height % TerrainChunk.Size, y = i % TerrainChunk.Height;
+				int value = chunk.GetCellValue(x, y, z);
+				if (value != 0 && value != World.GroundBlock)
+				{
+					cells.Add((value, y));
+				}
+			}
+			foreach (var group in cells.GroupBy(c => c.Value).OrderBy(g => g.Key))
+			{
+				Console.WriteLine($"block {group.Key}: {group.Count()} cells, heights {group.Min(c => c.Y)}-{group.Max(c => c.Y)}");
+			}
 		}
 
 		private static void Save(string[] args)
