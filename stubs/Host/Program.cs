@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Engine;
+using Engine.Graphics;
 using GameEntitySystem;
 
 namespace Game
@@ -39,6 +40,12 @@ namespace Game
 			["respawn"] = ("respawn", a => m_world.Respawn()),
 			["dig"] = ("dig VALUE [TOOLLEVEL]", a => PrintDrops(m_world.Dig(int.Parse(a[0]), a.Length > 1 ? int.Parse(a[1]) : 0))),
 			["chunk"] = ("chunk CX CZ", PrintChunk),
+			["draw"] = ("draw VALUE", Draw),
+			["give"] = ("give SLOT VALUE COUNT", a => m_world.Inventory.AddSlotItems(int.Parse(a[0]), int.Parse(a[1]), int.Parse(a[2]))),
+			["use"] = ("use SLOT X Y Z", a => Console.WriteLine("used: " + m_world.Use(int.Parse(a[0]), int.Parse(a[1]), int.Parse(a[2]), int.Parse(a[3])))),
+			["edit"] = ("edit SLOT", Edit),
+			["throw"] = ("throw VALUE", a => Console.WriteLine("thrown: " + Describe(m_world.Throw(int.Parse(a[0]))))),
+			["land"] = ("land", Land),
 		};
 
 		public static void Main()
@@ -195,6 +202,36 @@ namespace Game
 			{
 				Console.WriteLine($"block {group.Key}: {group.Count()} cells, heights {group.Min(c => c.Y)}-{group.Max(c => c.Y)}");
 			}
+		}
+
+		private static void Draw(string[] args)
+		{
+			int value = int.Parse(args[0]);
+			PrimitivesRenderer3D renderer = new PrimitivesRenderer3D();
+			Matrix matrix = Matrix.Identity;
+			BlocksManager.Blocks[Terrain.ExtractContents(value)].DrawBlock(renderer, value, Color.White, 1f, ref matrix, new DrawBlockEnvironmentData());
+			Console.WriteLine("draws: " + (renderer.Draws.Count > 0 ? string.Join("; ", renderer.Draws) : "none"));
+		}
+
+		private static void Edit(string[] args)
+		{
+			m_world.Edit(int.Parse(args[0]));
+			ComponentInventory inventory = m_world.Inventory;
+			Console.WriteLine("slots: " + string.Join(" ", Enumerable.Range(0, inventory.SlotsCount).Where(i => inventory.GetSlotCount(i) > 0).Select(i => $"{i}:{inventory.GetSlotValue(i)}x{inventory.GetSlotCount(i)}")));
+		}
+
+		private static string Describe(Projectile projectile)
+		{
+			return $"{projectile.Value} at {projectile.Position}{(projectile.TrailParticleSystem != null ? ", trail" : "")}{(projectile.ProjectileStoppedAction == ProjectileStoppedAction.Disappear ? ", disappears on stopping" : "")}";
+		}
+
+		private static void Land(string[] args)
+		{
+			foreach (Projectile projectile in m_world.Land())
+			{
+				Console.WriteLine("landed: " + Describe(projectile));
+			}
+			Console.WriteLine($"projectiles left: {m_world.Project.FindSubsystem<SubsystemProjectiles>(true).Projectiles.Count}");
 		}
 
 		private static void Save(string[] args)

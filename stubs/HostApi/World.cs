@@ -273,12 +273,14 @@ namespace Game
 
 		/// <summary>
 		/// Each flying projectile drops onto the top solid cell of its column and hits it; it is
-		/// removed when a behavior takes the hit or when it disappears on stopping.
+		/// removed when a behavior takes the hit or when it disappears on stopping. Returns those
+		/// that were flying.
 		/// </summary>
-		public void Land()
+		public List<Projectile> Land()
 		{
 			List<Projectile> projectiles = Project.FindSubsystem<SubsystemProjectiles>(true).Projectiles;
-			foreach (Projectile projectile in projectiles.Where(p => !m_landedProjectiles.Contains(p)).ToList())
+			List<Projectile> flying = projectiles.Where(p => !m_landedProjectiles.Contains(p)).ToList();
+			foreach (Projectile projectile in flying)
 			{
 				int x = Terrain.ToCell(projectile.Position.X);
 				int z = Terrain.ToCell(projectile.Position.Z);
@@ -303,6 +305,7 @@ namespace Game
 					m_landedProjectiles.Add(projectile);
 				}
 			}
+			return flying;
 		}
 	}
 }
