@@ -70,6 +70,8 @@ namespace Game.Tests
 			ComponentInventory inventory = world.Inventory;
 			inventory.AddSlotItems(0, Launcher, 1);
 			inventory.AddSlotItems(1, Missile(1), 3);
+			// Another player's target, stored first, neither fires nor takes this player's missile.
+			world.Project.FindSubsystem<MissileBlockBehavior>(true).missileDatas.Add(new MissileBlockBehavior.MissileData { Player = new ComponentPlayer() });
 			world.Edit(0);
 			Assert.Equal("*错误* 空坐标 *错误*", LastMessage(world));
 			Assert.Equal(3, inventory.GetSlotCount(1));

@@ -138,8 +138,8 @@ namespace GaldaVik {
                     p.ProjectileStoppedAction = ProjectileStoppedAction.Disappear;
 
                     // Plays the fire sound once, when the trail is attached, at each body inside
-                    // the 40-cell cube around the missile. The volume grows with distance, e.g. 10
-                    // cells gives 0.5.
+                    // the 40-cell cube around the missile. The volume falls from 1 at the missile
+                    // to 0 at 20 cells, e.g. 10 cells gives 0.5.
                     foreach (ComponentBody body in bodies.Bodies) {
                         Vector3 bodyPosition = body.Position;
                         bool xRange = bodyPosition.X - p.Position.X < 20f && bodyPosition.X - p.Position.X > -20f;
@@ -148,7 +148,7 @@ namespace GaldaVik {
 
                         if (xRange && yRange && zRange) {
                             float distance = Vector3.Distance(bodyPosition, p.Position);
-                            float sound = 30000000f - distance >= 0f ? (distance / 20f) : (distance / -20f);
+                            float sound = 20f - distance >= 0f ? (20f - distance) / 20f : 0f;
                             audio.PlaySound("Audio/Fire", sound, 0f, bodyPosition, 0f, true);
                         }
                     }
@@ -167,13 +167,13 @@ namespace GaldaVik {
                 
                 // Data below 3 excludes a second launcher in the next slot.
                 if (nextSlotContents == MissileBlock.Index && nextSlotData < 3) {
-                    if (missileDatas.Count == 0) {
+                    if (missileDatas.Count(m => m.Player == componentPlayer) == 0) {
                         componentPlayer.ComponentGui.DisplaySmallMessage("*错误* 空坐标 *错误*", Color.Red, true, true);
                         return false;
                     }
                     
-                    // The missile is taken before the target list is scanned, so it is used up
-                    // even when the error branch below follows.
+                    // The missile is taken only once this player has a stored target; other
+                    // players' targets are passed over.
                     inventory.RemoveSlotItems(slotIndex + 1, 1);
                     for (int i = 0; i < missileDatas.Count; i++) {
                         MissileData data = missileDatas[i];
@@ -189,9 +189,6 @@ namespace GaldaVik {
                                 Vector3.Zero,
                                 componentPlayer
                             );
-                        } else {
-                            componentPlayer.ComponentGui.DisplaySmallMessage("*错误* 空坐标 *错误*", Color.Red, true, true);
-                            return false;
                         }
                     }
                 } else {
@@ -235,6 +232,7 @@ namespace GaldaVik {
                                     $"坐标设置成功\n(原坐标: X:{oldPoint.X} Y:{oldPoint.Y} Z:{oldPoint.Z})\n(现坐标: X:{cellface.X} Y:{cellface.Y} Z:{cellface.Z})",
                                     Color.White, true, true
                                 );
+                                break;
                             }
                         }
                     }
