@@ -123,5 +123,24 @@ namespace Game.Tests
 			}
 			Assert.True(ores > 0);
 		}
+
+		[Fact]
+		public void EachChunkPlacesItsOwnClustersAndItsNeighbourContinuesThemAcrossTheBorder()
+		{
+			World world = WorldTests.NewWorld();
+			TerrainChunk[] chunks = { new TerrainChunk(0, 0), new TerrainChunk(1, 0) };
+			foreach (TerrainChunk chunk in chunks)
+			{
+				for (int i = 0; i < 16 * 16 * 256; i++)
+				{
+					chunk.SetCellValue(i / 4096, i % 256, i / 256 % 16, 3);
+				}
+				Ores.SelectMany(o => world.GetBlockBehaviors(o.Ore)).ToList().ForEach(b => b.OnChunkInitialized(chunk));
+			}
+			bool IsOre(int c, int x, int y, int z) => z >= 0 && z < 16 && chunks[c].GetCellValue(x, y, z) != 3;
+			Assert.Contains(Enumerable.Range(0, 16 * 16 * 256), i => IsOre(0, i / 4096, i % 256, i / 256 % 16) != IsOre(1, i / 4096, i % 256, i / 256 % 16));
+			// An ore cell on chunk 0's last column touches one on chunk 1's first: a cluster crosses whole.
+			Assert.Contains(Enumerable.Range(16, 254 * 16), i => IsOre(0, 15, i / 16, i % 16) && Enumerable.Range(0, 9).Any(d => IsOre(1, 0, i / 16 + d / 3 - 1, i % 16 + d % 3 - 1)));
+		}
 	}
 }

@@ -773,9 +773,9 @@ namespace Game
 			int x = chunk.Coords.X;
 			int y = chunk.Coords.Y;
 			List<TerrainBrush> list = new List<TerrainBrush>();
-			// The fixed seed gives every chunk the same 16 brush shapes and the same sequence of
-			// positions and heights, so placement depends on chunk coordinates only through the
-			// noise count and the offsets.
+			// The fixed seed gives every chunk the same 16 brush shapes. Positions and heights are
+			// drawn below from a seed of each chunk's own coordinates, so a neighbour's clusters
+			// are the ones that neighbour places itself.
 			Random random = new Random(17);
 			for (int i = 0; i < 16; i++)
 			{
@@ -810,6 +810,7 @@ namespace Game
 			{
 				for (int m = y - 1; m <= y + 1; m++)
 				{
+					random = new Random(17 + l + 65536 * m);
 					float num3 = CalculateMountainRangeFactor(l * 16, m * 16);
 					// The count is 5 plus up to 2 × factor × noise. For example, factor 1 and
 					// noise 0.5 give 5 + 1 = 6 clusters. Away from mountain ranges the factor
@@ -893,6 +894,7 @@ namespace Game
 			{
 				for (int m = y - 1; m <= y + 1; m++)
 				{
+					random = new Random(17 + l + 65536 * m);
 					float num3 = CalculateMountainRangeFactor(l * 16, m * 16);
 					int num4 = (int)(5f + (2f * num3 * SimplexNoise.OctavedNoise(l, m, 0.33f, 1, 1f, 1f, false)));
 					for (int n = 0; n < num4; n++)
@@ -971,6 +973,7 @@ namespace Game
 			{
 				for (int m = y - 1; m <= y + 1; m++)
 				{
+					random = new Random(17 + l + 65536 * m);
 					float num3 = CalculateMountainRangeFactor(l * 16, m * 16);
 					int num4 = (int)(5f + (2f * num3 * SimplexNoise.OctavedNoise(l, m, 0.33f, 1, 1f, 1f, false)));
 					for (int n = 0; n < num4; n++)
