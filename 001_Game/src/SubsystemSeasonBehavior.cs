@@ -137,9 +137,9 @@ namespace Game
             // recalculates once.
             m_lastDay = (int)(m_subsystemTimeOfDay.CalculateDay(m_subsystemGameInfo.TotalElapsedGameTime) * 4096.0) >> 12 & 15;
             m_initialize = false;
-            Temperature = CalculateTemperature();
             // Worlds without a saved SeasonCycle fall back to 16 days per season.
             Cycle = valuesDictionary.ContainsKey("SeasonCycle") ? valuesDictionary.GetValue<int>("SeasonCycle") : 16;
+            Temperature = CalculateTemperature();
             m_seasonLabel = new LabelWidget();
             m_seasonLabel.FontScale = 0.7f;
             m_seasonLabel.Margin = new Vector2(80f, 0f);
