@@ -6,17 +6,17 @@ using Game;
 namespace GaldaVik {
     public class MissileBlock : Block {
         public const int Index = 555;
-        public BlockMesh[] m_standaloneBlockMesh0 = new BlockMesh[3];
-        public BlockMesh m_standaloneBlockMesh = new BlockMesh();
-        private Model[] model = new Model[4];
-        private Texture2D[] m_texture = new Texture2D[4];
+        public BlockMesh[] m_missileBlockMeshes = new BlockMesh[3];
+        public BlockMesh m_launcherBlockMesh = new BlockMesh();
+        private Model[] m_models = new Model[4];
+        private Texture2D[] m_textures = new Texture2D[4];
         
         /// <summary>
         /// Indexed by block data 0-3. These names are used both as display names and as content
         /// keys.
         /// </summary>
         private static string[] m_modelNames = {"小牛b导弹", "反飞行导弹", "mk83伪核弹", "导弹发射装置"};
-        private static string[] m_tNames = {"小牛b导弹P", "反飞行导弹P", "mk83伪核弹P", "导弹发射装置P"};
+        private static string[] m_textureNames = {"小牛b导弹P", "反飞行导弹P", "mk83伪核弹P", "导弹发射装置P"};
 
         /// <summary>
         /// Data 0-2 share the "Missile" mesh layout of their own models, while data 3 uses the
@@ -24,24 +24,24 @@ namespace GaldaVik {
         /// </summary>
         public override void Initialize() {
             for (int i = 0; i < 4; i++) {
-                m_texture[i] = ContentManager.Get<Texture2D>(m_tNames[i]);
-                model[i] = ContentManager.Get<Model>(m_modelNames[i]);
+                m_textures[i] = ContentManager.Get<Texture2D>(m_textureNames[i]);
+                m_models[i] = ContentManager.Get<Model>(m_modelNames[i]);
             }
             
             for (int i = 0; i < 3; i++) {
-                m_standaloneBlockMesh0[i] = new BlockMesh();
-                Matrix boneTransform = BlockMesh.GetBoneAbsoluteTransform(model[i].FindMesh("Missile", true).ParentBone);
-                m_standaloneBlockMesh0[i].AppendModelMeshPart(
-                    model[i].FindMesh("Missile", true).MeshParts[0],
+                m_missileBlockMeshes[i] = new BlockMesh();
+                Matrix boneTransform = BlockMesh.GetBoneAbsoluteTransform(m_models[i].FindMesh("Missile", true).ParentBone);
+                m_missileBlockMeshes[i].AppendModelMeshPart(
+                    m_models[i].FindMesh("Missile", true).MeshParts[0],
                     boneTransform * Matrix.CreateTranslation(0f, -0.5f, 0f),
                     false, false, true, false,
                     Color.White
                 );
             }
             
-            Matrix transform = BlockMesh.GetBoneAbsoluteTransform(model[3].FindMesh("Plate", true).ParentBone);
-            m_standaloneBlockMesh.AppendModelMeshPart(
-                model[3].FindMesh("Plate", true).MeshParts[0],
+            Matrix transform = BlockMesh.GetBoneAbsoluteTransform(m_models[3].FindMesh("Plate", true).ParentBone);
+            m_launcherBlockMesh.AppendModelMeshPart(
+                m_models[3].FindMesh("Plate", true).MeshParts[0],
                 transform * Matrix.CreateTranslation(0f, -0.5f, 0f),
                 false, false, true, false,
                 Color.White
@@ -120,8 +120,8 @@ namespace GaldaVik {
             if (variant == 3) {
                 BlocksManager.DrawMeshBlock(
                     primitivesRenderer,
-                    m_standaloneBlockMesh,
-                    m_texture[variant] ?? m_texture[0],
+                    m_launcherBlockMesh,
+                    m_textures[variant] ?? m_textures[0],
                     color,
                     2f * size,
                     ref matrix,
@@ -130,8 +130,8 @@ namespace GaldaVik {
             } else {
                 BlocksManager.DrawMeshBlock(
                     primitivesRenderer,
-                    m_standaloneBlockMesh0[variant] ?? m_standaloneBlockMesh0[0],
-                    m_texture[variant] ?? m_texture[0],
+                    m_missileBlockMeshes[variant] ?? m_missileBlockMeshes[0],
+                    m_textures[variant] ?? m_textures[0],
                     color,
                     4f * size,
                     ref matrix,

@@ -121,19 +121,19 @@ namespace GaldaVik {
         /// </summary>
         public void Update(float dt) {
             foreach (Projectile p in m_subsystemProjectiles.Projectiles) {
-                int value = Terrain.ExtractContents(p.Value);
+                int contents = Terrain.ExtractContents(p.Value);
                 int meta = Terrain.ExtractData(p.Value);
                 
                 // Only data 0 and 1 get a trail, so the default case below cannot be reached.
-                if (value == MissileBlock.Index && meta < 2 && p.TrailParticleSystem == null) {
-                    float num = 0f;
+                if (contents == MissileBlock.Index && meta < 2 && p.TrailParticleSystem == null) {
+                    float trailSize = 0f;
                     switch (meta) {
-                        case 0: num = 38f; break;
-                        case 1: num = 25.5f; break;
-                        default: num = 0.5f; break;
+                        case 0: trailSize = 38f; break;
+                        case 1: trailSize = 25.5f; break;
+                        default: trailSize = 0.5f; break;
                     }
                     
-                    var trail = new SmokeTrailParticleSystem(125, num, float.MaxValue, Color.White);
+                    var trail = new SmokeTrailParticleSystem(125, trailSize, float.MaxValue, Color.White);
                     m_subsystemProjectiles.AddTrail(p, Vector3.Zero, trail);
                     p.ProjectileStoppedAction = ProjectileStoppedAction.Disappear;
 
@@ -148,8 +148,8 @@ namespace GaldaVik {
 
                         if (xRange && yRange && zRange) {
                             float distance = Vector3.Distance(bodyPosition, p.Position);
-                            float sound = 20f - distance >= 0f ? (20f - distance) / 20f : 0f;
-                            audio.PlaySound("Audio/Fire", sound, 0f, bodyPosition, 0f, true);
+                            float volume = 20f - distance >= 0f ? (20f - distance) / 20f : 0f;
+                            audio.PlaySound("Audio/Fire", volume, 0f, bodyPosition, 0f, true);
                         }
                     }
                 }
@@ -250,14 +250,14 @@ namespace GaldaVik {
             int meta = Terrain.ExtractData(projectile.Value);
             
             if (meta < 2) {
-                float num = 0f;
+                float trailSize = 0f;
                 switch (meta) {
-                    case 0: num = 38f; break;
-                    case 1: num = 25.5f; break;
-                    default: num = 0.5f; break;
+                    case 0: trailSize = 38f; break;
+                    case 1: trailSize = 25.5f; break;
+                    default: trailSize = 0.5f; break;
                 }
                 
-                var trail = new SmokeTrailParticleSystem(125, num, float.MaxValue, Color.White);
+                var trail = new SmokeTrailParticleSystem(125, trailSize, float.MaxValue, Color.White);
                 m_subsystemProjectiles.AddTrail(projectile, Vector3.Zero, trail);
                 projectile.ProjectileStoppedAction = ProjectileStoppedAction.Disappear;
                 projectile.IsIncendiary = false;

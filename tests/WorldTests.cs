@@ -31,7 +31,7 @@ namespace Game.Tests
 			MissileBlock missile = (MissileBlock)BlocksManager.Blocks[MissileBlock.Index];
 			Assert.True(missile.DisintegratesOnHit);
 			Assert.Equal(0.985f, missile.ProjectileDamping);
-			Assert.Equal("Missile", Assert.Single(missile.m_standaloneBlockMesh0[2].MeshParts).Name);
+			Assert.Equal("Missile", Assert.Single(missile.m_missileBlockMeshes[2].MeshParts).Name);
 		}
 	}
 }
