@@ -68,8 +68,7 @@ namespace Game
 				m_lastDay = nowday;
                 // Passing null into base.Save relies on the base class accepting a null
                 // dictionary; this override's own Save would dereference it.
-                TemplatesDatabase.ValuesDictionary valuesDictionary = null;
-                base.Save(valuesDictionary);
+                base.Save(null);
                 ChangeTemperature();
 			}
 			if (m_seasonLabel != null)
@@ -228,74 +227,74 @@ namespace Game
 			// A new Random each call, so repeated calls on the same day can return different
 			// temperatures.
 			var random = new Random();
-			// Fallback of 8 is used only if no branch below matches d.
-			int num = 8;
-			int num2 = (int)m_subsystemTimeOfDay.CalculateDay(m_subsystemGameInfo.TotalElapsedGameTime);
-			num2 %= Cycle;
+			// Fallback of 8 is used only if no branch below matches seasonProgress.
+			int temperature = 8;
+			int dayInSeason = (int)m_subsystemTimeOfDay.CalculateDay(m_subsystemGameInfo.TotalElapsedGameTime);
+			dayInSeason %= Cycle;
 			// Position within the current season scaled to 0..8. With Cycle 16, day 15 gives
 			// 15/15*8 = 8, the last-day bucket. A Cycle of 1 would divide by zero; the dialog
 			// keeps Cycle at 8 or more.
-			float d = (float)num2 / (float)(Cycle - 1) * 8f;
+			float seasonProgress = (float)dayInSeason / (Cycle - 1) * 8f;
 			Season season = CalculateSeason();
 			if (season == Season.Spring)
 			{
-				if (d == 0f)
-					num = random.Int(6, 7);
-				else if (d > 0f && d < 4f)
-					num = random.Int(8, 9);
-				else if (d >= 4f && d < 7f)
-					num = random.Int(10, 11);
-				else if (d >= 7f && d <= 8f)
-					num = random.Int(11, 12);
+				if (seasonProgress == 0f)
+					temperature = random.Int(6, 7);
+				else if (seasonProgress > 0f && seasonProgress < 4f)
+					temperature = random.Int(8, 9);
+				else if (seasonProgress >= 4f && seasonProgress < 7f)
+					temperature = random.Int(10, 11);
+				else if (seasonProgress >= 7f && seasonProgress <= 8f)
+					temperature = random.Int(11, 12);
 			}
 			else if (season == Season.Summer)
 			{
-				if (d == 0f)
-					num = random.Int(12, 13);
-				else if (d > 0f && d < 4f)
-					num = random.Int(13, 14);
-				else if (d >= 4f && d < 7f)
-					num = random.Int(14, 15);
-				else if (d >= 7f && d < 8f)
-					num = random.Int(11, 13);
-				else if (d == 8f)
-					num = random.Int(9, 10);
+				if (seasonProgress == 0f)
+					temperature = random.Int(12, 13);
+				else if (seasonProgress > 0f && seasonProgress < 4f)
+					temperature = random.Int(13, 14);
+				else if (seasonProgress >= 4f && seasonProgress < 7f)
+					temperature = random.Int(14, 15);
+				else if (seasonProgress >= 7f && seasonProgress < 8f)
+					temperature = random.Int(11, 13);
+				else if (seasonProgress == 8f)
+					temperature = random.Int(9, 10);
 			}
 			else if (season == Season.Autumn)
 			{
-				if (d == 0f)
-					num = random.Int(7, 8);
-				else if (d > 0f && d < 8f)
-					num = random.Int(5, 7);
-				else if (d == 8f)
-					num = random.Int(4, 5);
+				if (seasonProgress == 0f)
+					temperature = random.Int(7, 8);
+				else if (seasonProgress > 0f && seasonProgress < 8f)
+					temperature = random.Int(5, 7);
+				else if (seasonProgress == 8f)
+					temperature = random.Int(4, 5);
 			}
 			else if (season == Season.Winter)
 			{
-				if (d == 0f)
-					num = random.Int(2, 3);
-				else if (d > 0f && d < 4f)
-					num = random.Int(1, 2);
-				else if (d >= 4f && d < 7f)
-					num = random.Int(0, 1);
-				else if (d >= 7f && d < 8f)
-					num = random.Int(2, 3);
-				else if (d == 8f)
-					num = random.Int(4, 5);
+				if (seasonProgress == 0f)
+					temperature = random.Int(2, 3);
+				else if (seasonProgress > 0f && seasonProgress < 4f)
+					temperature = random.Int(1, 2);
+				else if (seasonProgress >= 4f && seasonProgress < 7f)
+					temperature = random.Int(0, 1);
+				else if (seasonProgress >= 7f && seasonProgress < 8f)
+					temperature = random.Int(2, 3);
+				else if (seasonProgress == 8f)
+					temperature = random.Int(4, 5);
 			}
-			return num;
+			return temperature;
 		}
 
 		public Season CalculateSeason()
 		{
 			Season season = Season.Spring;
-			int num = (int)m_subsystemTimeOfDay.CalculateDay(m_subsystemGameInfo.TotalElapsedGameTime);
-			int num2 = ((num / Cycle) % 4);
+			int day = (int)m_subsystemTimeOfDay.CalculateDay(m_subsystemGameInfo.TotalElapsedGameTime);
+			int seasonIndex = ((day / Cycle) % 4);
 			// Rotates the season by Offset and by StartingPositionMode on top of elapsed cycles.
 			// With Offset 0, mode 0 and day 0 the result is 1, so a new world starts in Summer,
 			// not Spring.
-			num2 = (1 + Offset + num2 + (int)m_subsystemGameInfo.WorldSettings.StartingPositionMode) % 4;
-			switch (num2)
+			seasonIndex = (1 + Offset + seasonIndex + (int)m_subsystemGameInfo.WorldSettings.StartingPositionMode) % 4;
+			switch (seasonIndex)
 			{
 			case 0:
 				season = Season.Spring;
@@ -336,12 +335,11 @@ namespace Game
 
 		public string Tips()
 		{
-			int num = (int)m_subsystemTimeOfDay.CalculateDay(m_subsystemGameInfo.TotalElapsedGameTime);
+			int day = (int)m_subsystemTimeOfDay.CalculateDay(m_subsystemGameInfo.TotalElapsedGameTime);
 			// The day shown is 1-based: day 16 with Cycle 16 shows 1/16.
-			string text = "Actual temporada:" + GetSeasonName(Season)
-				+ "; Número de días en esta temporada:" + (num % Cycle + 1).ToString() + "/" + Cycle.ToString()
+			return "Actual temporada:" + GetSeasonName(Season)
+				+ "; Número de días en esta temporada:" + (day % Cycle + 1).ToString() + "/" + Cycle.ToString()
 				+ ";temperatura media:" + Temperature.ToString();
-			return text;
 		}
 	}
 }
