@@ -429,8 +429,8 @@ namespace Game
 			} else {
 				// This sets how many loot rounds run. Each round always adds one 990 and then
 				// rolls each other fruit on its own.
-				int num = Random.Int(1, 3);
-				for (int i = 0; i < num; i++) {
+				int rounds = Random.Int(1, 3);
+				for (int i = 0; i < rounds; i++) {
 					dropValues.Add(new BlockDropValue {
 						Value = Terrain.MakeBlockValue(990),
 						Count = 1
@@ -480,8 +480,8 @@ namespace Game
 			} else {
 				// The mineral chest follows the same scheme: one block 16 per round plus six
 				// independent 22% rolls, about 2.32 items per round on average.
-				int num = Random.Int(1, 3);
-				for (int i = 0; i < num; i++) {
+				int rounds = Random.Int(1, 3);
+				for (int i = 0; i < rounds; i++) {
 					dropValues.Add(new BlockDropValue {
 						Value = Terrain.MakeBlockValue(16),
 						Count = 1
@@ -540,8 +540,8 @@ namespace Game
 				base.GetDropValues(subsystemTerrain, oldValue, newValue, toolLevel, dropValues, out showDebris);
 			} else {
 				// Random.Int(1, 1) always yields 1, so the tool chests run exactly one round.
-				int num = Random.Int(1, 1);
-				for (int i = 0; i < num; i++) {
+				int rounds = Random.Int(1, 1);
+				for (int i = 0; i < rounds; i++) {
 					// Each round always gives the ice rake, then rolls each other ice tool and the
 					// ice hammer (875) at 22% each.
 					dropValues.Add(new BlockDropValue {
@@ -601,8 +601,8 @@ namespace Game
 			if (Random.Float(0f, 1f) < 0.22f) {
 				base.GetDropValues(subsystemTerrain, oldValue, newValue, toolLevel, dropValues, out showDebris);
 			} else {
-				int num = Random.Int(1, 1);
-				for (int i = 0; i < num; i++) {
+				int rounds = Random.Int(1, 1);
+				for (int i = 0; i < rounds; i++) {
 					// Each round always gives the dark-rock rake, then rolls the other tools and
 					// the hammer 874.
 					dropValues.Add(new BlockDropValue {
@@ -770,8 +770,8 @@ namespace Game
 		/// </summary>
 		public void generateMineralLikeCoal(TerrainChunk chunk, int value, int replacevalue, int minHeight, int maxHeight)
 		{
-			int x = chunk.Coords.X;
-			int y = chunk.Coords.Y;
+			int chunkX = chunk.Coords.X;
+			int chunkZ = chunk.Coords.Y;
 			List<TerrainBrush> list = new List<TerrainBrush>();
 			// The fixed seed gives every chunk the same 16 brush shapes. Positions and heights are
 			// drawn below from a seed of each chunk's own coordinates, so a neighbour's clusters
@@ -782,13 +782,13 @@ namespace Game
 				TerrainBrush terrainBrush = new TerrainBrush();
 				// Each brush is 4 to 12 strokes. Each stroke walks 3 to 8 steps of length 0.5 from
 				// the origin in a random direction, so a stroke reaches at most about 4 cells out.
-				int num = random.Int(4, 12);
-				for (int j = 0; j < num; j++)
+				int strokeCount = random.Int(4, 12);
+				for (int j = 0; j < strokeCount; j++)
 				{
 					Vector3 v = 0.5f * Vector3.Normalize(new Vector3(random.Float(-1f, 1f), random.Float(-1f, 1f), random.Float(-1f, 1f)));
-					int num2 = random.Int(3, 8);
+					int stepCount = random.Int(3, 8);
 					Vector3 vector = Vector3.Zero;
-					for (int k = 0; k < num2; k++)
+					for (int k = 0; k < stepCount; k++)
 					{
 						terrainBrush.AddBox((int)MathUtils.Floor(vector.X), (int)MathUtils.Floor(vector.Y), (int)MathUtils.Floor(vector.Z), 1, 1, 1, value);
 						vector += v;
@@ -806,17 +806,17 @@ namespace Game
 			}
 			// The 3 by 3 neighbourhood of chunks is visited because clusters centred in a
 			// neighbouring chunk can spill across the border into this one.
-			for (int l = x - 1; l <= x + 1; l++)
+			for (int l = chunkX - 1; l <= chunkX + 1; l++)
 			{
-				for (int m = y - 1; m <= y + 1; m++)
+				for (int m = chunkZ - 1; m <= chunkZ + 1; m++)
 				{
 					random = new Random(17 + l + 65536 * m);
-					float num3 = CalculateMountainRangeFactor(l * 16, m * 16);
+					float mountainRangeFactor = CalculateMountainRangeFactor(l * 16, m * 16);
 					// The count is 5 plus up to 2 × factor × noise. For example, factor 1 and
 					// noise 0.5 give 5 + 1 = 6 clusters. Away from mountain ranges the factor
 					// nears 0 and the count stays 5.
-					int num4 = (int)(5f + (2f * num3 * SimplexNoise.OctavedNoise(l, m, 0.33f, 1, 1f, 1f, false)));
-					for (int n = 0; n < num4; n++)
+					int clusterCount = (int)(5f + (2f * mountainRangeFactor * SimplexNoise.OctavedNoise(l, m, 0.33f, 1, 1f, 1f, false)));
+					for (int n = 0; n < clusterCount; n++)
 					{
 						int x2 = l * 16 + random.Int(0, 15);
 						// The cluster height is drawn from minHeight to maxHeight, so the ore only
@@ -861,8 +861,8 @@ namespace Game
 
 		public void generateMineralLikeCoal(TerrainChunk chunk, int value, int replacevalue, int minHeight, int maxHeight)
 		{
-			int x = chunk.Coords.X;
-			int y = chunk.Coords.Y;
+			int chunkX = chunk.Coords.X;
+			int chunkZ = chunk.Coords.Y;
 			List<TerrainBrush> list = new List<TerrainBrush>();
 			// The seed is the same as in SHUIJINKUANG, so this ore uses the identical brush shapes
 			// and positions. Only the minimum height differs, so the clusters can overlap.
@@ -870,13 +870,13 @@ namespace Game
 			for (int i = 0; i < 16; i++)
 			{
 				TerrainBrush terrainBrush = new TerrainBrush();
-				int num = random.Int(4, 12);
-				for (int j = 0; j < num; j++)
+				int strokeCount = random.Int(4, 12);
+				for (int j = 0; j < strokeCount; j++)
 				{
 					Vector3 v = 0.5f * Vector3.Normalize(new Vector3(random.Float(-1f, 1f), random.Float(-1f, 1f), random.Float(-1f, 1f)));
-					int num2 = random.Int(3, 8);
+					int stepCount = random.Int(3, 8);
 					Vector3 vector = Vector3.Zero;
-					for (int k = 0; k < num2; k++)
+					for (int k = 0; k < stepCount; k++)
 					{
 						terrainBrush.AddBox((int)MathUtils.Floor(vector.X), (int)MathUtils.Floor(vector.Y), (int)MathUtils.Floor(vector.Z), 1, 1, 1, value);
 						vector += v;
@@ -890,14 +890,14 @@ namespace Game
 				terrainBrush.Compile();
 				list.Add(terrainBrush);
 			}
-			for (int l = x - 1; l <= x + 1; l++)
+			for (int l = chunkX - 1; l <= chunkX + 1; l++)
 			{
-				for (int m = y - 1; m <= y + 1; m++)
+				for (int m = chunkZ - 1; m <= chunkZ + 1; m++)
 				{
 					random = new Random(17 + l + 65536 * m);
-					float num3 = CalculateMountainRangeFactor(l * 16, m * 16);
-					int num4 = (int)(5f + (2f * num3 * SimplexNoise.OctavedNoise(l, m, 0.33f, 1, 1f, 1f, false)));
-					for (int n = 0; n < num4; n++)
+					float mountainRangeFactor = CalculateMountainRangeFactor(l * 16, m * 16);
+					int clusterCount = (int)(5f + (2f * mountainRangeFactor * SimplexNoise.OctavedNoise(l, m, 0.33f, 1, 1f, 1f, false)));
+					for (int n = 0; n < clusterCount; n++)
 					{
 						int x2 = l * 16 + random.Int(0, 15);
 						int y2 = random.Int(minHeight, maxHeight);
@@ -941,8 +941,8 @@ namespace Game
 
 		public void generateMineralLikeCoal(TerrainChunk chunk, int value, int replacevalue, int minHeight, int maxHeight)
 		{
-			int x = chunk.Coords.X;
-			int y = chunk.Coords.Y;
+			int chunkX = chunk.Coords.X;
+			int chunkZ = chunk.Coords.Y;
 			List<TerrainBrush> list = new List<TerrainBrush>();
 			// The seed is shared with the other two ores, so the chosen positions coincide and
 			// whichever ore paints first takes block 3 at a shared cell.
@@ -950,13 +950,13 @@ namespace Game
 			for (int i = 0; i < 16; i++)
 			{
 				TerrainBrush terrainBrush = new TerrainBrush();
-				int num = random.Int(4, 12);
-				for (int j = 0; j < num; j++)
+				int strokeCount = random.Int(4, 12);
+				for (int j = 0; j < strokeCount; j++)
 				{
 					Vector3 v = 0.5f * Vector3.Normalize(new Vector3(random.Float(-1f, 1f), random.Float(-1f, 1f), random.Float(-1f, 1f)));
-					int num2 = random.Int(3, 8);
+					int stepCount = random.Int(3, 8);
 					Vector3 vector = Vector3.Zero;
-					for (int k = 0; k < num2; k++)
+					for (int k = 0; k < stepCount; k++)
 					{
 						terrainBrush.AddBox((int)MathUtils.Floor(vector.X), (int)MathUtils.Floor(vector.Y), (int)MathUtils.Floor(vector.Z), 1, 1, 1, value);
 						vector += v;
@@ -969,14 +969,14 @@ namespace Game
 				terrainBrush.Compile();
 				list.Add(terrainBrush);
 			}
-			for (int l = x - 1; l <= x + 1; l++)
+			for (int l = chunkX - 1; l <= chunkX + 1; l++)
 			{
-				for (int m = y - 1; m <= y + 1; m++)
+				for (int m = chunkZ - 1; m <= chunkZ + 1; m++)
 				{
 					random = new Random(17 + l + 65536 * m);
-					float num3 = CalculateMountainRangeFactor(l * 16, m * 16);
-					int num4 = (int)(5f + (2f * num3 * SimplexNoise.OctavedNoise(l, m, 0.33f, 1, 1f, 1f, false)));
-					for (int n = 0; n < num4; n++)
+					float mountainRangeFactor = CalculateMountainRangeFactor(l * 16, m * 16);
+					int clusterCount = (int)(5f + (2f * mountainRangeFactor * SimplexNoise.OctavedNoise(l, m, 0.33f, 1, 1f, 1f, false)));
+					for (int n = 0; n < clusterCount; n++)
 					{
 						int x2 = l * 16 + random.Int(0, 15);
 						int y2 = random.Int(minHeight, maxHeight);
