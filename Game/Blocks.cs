@@ -13,7 +13,7 @@ namespace Game
 	{
 		/// <summary>
 		/// The tool and hammer Index values run from 899 down to 872. The ice and dark-rock chests
-		/// drop these by literal number, so renumbering breaks their loot.
+		/// drop these by their Index constants.
 		/// </summary>
 		public new const int Index = 899;
 
@@ -432,32 +432,32 @@ namespace Game
 				int rounds = Random.Int(1, 3);
 				for (int i = 0; i < rounds; i++) {
 					dropValues.Add(new BlockDropValue {
-						Value = Terrain.MakeBlockValue(990),
+						Value = Terrain.MakeBlockValue(PINGGUO.Index),
 						Count = 1
 					});
 					// The four extra rolls are independent, each at 22%, so a round gives on
 					// average 1 + 4 × 0.22 = 1.88 fruit.
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(989),
+							Value = Terrain.MakeBlockValue(XUELI.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(988),
+							Value = Terrain.MakeBlockValue(NINGMENG.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(987),
+							Value = Terrain.MakeBlockValue(YINGTAO.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(986),
+							Value = Terrain.MakeBlockValue(CHENGZI.Index),
 							Count = 1
 						});
 					}
@@ -545,42 +545,42 @@ namespace Game
 					// Each round always gives the ice rake, then rolls each other ice tool and the
 					// ice hammer (875) at 22% each.
 					dropValues.Add(new BlockDropValue {
-						Value = Terrain.MakeBlockValue(899),
+						Value = Terrain.MakeBlockValue(BingpaBlock.Index),
 						Count = 1
 					});
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(898),
+							Value = Terrain.MakeBlockValue(BingchanlBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(897),
+							Value = Terrain.MakeBlockValue(BingdaoBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(896),
+							Value = Terrain.MakeBlockValue(BingfuBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(895),
+							Value = Terrain.MakeBlockValue(BinggaoBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(894),
+							Value = Terrain.MakeBlockValue(BingmaoBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(875),
+							Value = Terrain.MakeBlockValue(BINGCHUI.Index),
 							Count = 1
 						});
 					}
@@ -606,42 +606,42 @@ namespace Game
 					// Each round always gives the dark-rock rake, then rolls the other tools and
 					// the hammer 874.
 					dropValues.Add(new BlockDropValue {
-						Value = Terrain.MakeBlockValue(893),
+						Value = Terrain.MakeBlockValue(HeiyanpaBlock.Index),
 						Count = 1
 					});
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(892),
+							Value = Terrain.MakeBlockValue(HeiyanchanlBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(891),
+							Value = Terrain.MakeBlockValue(HeiyandaoBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(890),
+							Value = Terrain.MakeBlockValue(HeiyanfuBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(889),
+							Value = Terrain.MakeBlockValue(HeiyangaoBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(888),
+							Value = Terrain.MakeBlockValue(HeiyanmaoBlock.Index),
 							Count = 1
 						});
 					}
 					if (Random.Float(0f, 1f) < 0.22f) {
 						dropValues.Add(new BlockDropValue {
-							Value = Terrain.MakeBlockValue(874),
+							Value = Terrain.MakeBlockValue(HEIYANCHUI.Index),
 							Count = 1
 						});
 					}
@@ -761,7 +761,7 @@ namespace Game
 		/// </summary>
 		public override int[] HandledBlocks => new int[]
 		{
-		699
+		SHUIJINKUANGBlock.Index
 		};
 
 		/// <summary>
@@ -798,7 +798,7 @@ namespace Game
 				// even when the method is called with another value.
 				if (i == 0)
 				{
-					terrainBrush.AddCell(0, 0, 0, 699);
+					terrainBrush.AddCell(0, 0, 0, SHUIJINKUANGBlock.Index);
 				}
 				// The brush must be compiled before it is painted.
 				terrainBrush.Compile();
@@ -846,7 +846,7 @@ namespace Game
 				return;
 			}
 			// Block 3 is the only block replaced, from height 128 up to 256.
-			generateMineralLikeCoal(chunk, 699, 3, 128, 256);
+			generateMineralLikeCoal(chunk, SHUIJINKUANGBlock.Index, 3, 128, 256);
 		}
 	}
 	/// <summary>
@@ -856,7 +856,7 @@ namespace Game
 	{
 		public override int[] HandledBlocks => new int[]
 		{
-		698
+		HEIJINKUANGBlock.Index
 		};
 
 		public void generateMineralLikeCoal(TerrainChunk chunk, int value, int replacevalue, int minHeight, int maxHeight)
@@ -885,7 +885,7 @@ namespace Game
 				if (i == 0)
 				{
 					// This brush origin always receives 698, in addition to the value parameter.
-					terrainBrush.AddCell(0, 0, 0, 698);
+					terrainBrush.AddCell(0, 0, 0, HEIJINKUANGBlock.Index);
 				}
 				terrainBrush.Compile();
 				list.Add(terrainBrush);
@@ -926,7 +926,7 @@ namespace Game
 				return;
 			}
 			// This ore is placed only from height 143 up, 15 blocks above 水金矿.
-			generateMineralLikeCoal(chunk, 698, 3, 143, 256);
+			generateMineralLikeCoal(chunk, HEIJINKUANGBlock.Index, 3, 143, 256);
 		}
 	}
 	/// <summary>
@@ -936,7 +936,7 @@ namespace Game
 	{
 		public override int[] HandledBlocks => new int[]
 		{
-		697
+		ZISHUIJINKUANGBlock.Index
 		};
 
 		public void generateMineralLikeCoal(TerrainChunk chunk, int value, int replacevalue, int minHeight, int maxHeight)
@@ -964,7 +964,7 @@ namespace Game
 				}
 				if (i == 0)
 				{
-					terrainBrush.AddCell(0, 0, 0, 697);
+					terrainBrush.AddCell(0, 0, 0, ZISHUIJINKUANGBlock.Index);
 				}
 				terrainBrush.Compile();
 				list.Add(terrainBrush);
@@ -1005,7 +1005,7 @@ namespace Game
 				return;
 			}
 			// This ore starts at height 144, one above 黑金矿.
-			generateMineralLikeCoal(chunk, 697, 3, 144, 256);
+			generateMineralLikeCoal(chunk, ZISHUIJINKUANGBlock.Index, 3, 144, 256);
 		}
 	}
 }

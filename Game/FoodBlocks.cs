@@ -9,8 +9,7 @@ namespace Game
     public class S4 : FoodBlock
     {
         /// <summary>
-        /// The chest loot tables in 方块.cs add fruit by the literal numbers 990 to 986, so changing
-        /// any Index here also requires changing those drop lists.
+        /// The fruit chest in Blocks.cs drops the fruit, 990 to 986, by their Index constants.
         /// </summary>
         public new const int Index = 999;
         /// <summary>
